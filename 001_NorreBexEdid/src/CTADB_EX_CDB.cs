@@ -8,7 +8,7 @@ namespace NorreBex.Edid {
         /// Every property here reads and writes the parent EDID buffer directly at _start plus a
         /// fixed offset, so the object holds no copy and always reflects the current bytes.
         /// </summary>
-        public class CTADB_EX_CDB : CTADB {
+        public partial class CTADB_EX_CDB : CTADB {
             /// <summary>
             /// Byte 2 Bit 5
             /// true if Data Block contains BT2020 cYCC EOTF and colour data

@@ -1,4 +1,5 @@
 using System;
+using NorreBex.Edid.Ext;
 
 namespace NorreBex.Edid
 {
@@ -6,16 +7,8 @@ namespace NorreBex.Edid
     {
         //VSDB(HDMI)
         //Table 7-27 Additional Video Format Fields for HDMI Vendor-Specific Data Block (VSDB)
-        public class CTADB_VSDB_HDMI : CTADB
+        public partial class CTADB_VSDB_HDMI : CTADB
         {
-            /// <summary>
-            /// Unlike the other fields these two flags are plain auto-properties, not bits of the
-            /// buffer. The address chain below reads them to decide whether the latency bytes are
-            /// present, so they must be set to match the block before any later field is read or
-            /// written.
-            /// </summary>
-            public Boolean Ex8_ILFP { get; set; }
-            public Boolean Ex8_LFP { get; set; }
             /// <summary>
             /// Byte 11 of the block is read and written as a whole byte with no range check. The
             /// change flag passed to the parent compares the byte before and after the write.
@@ -67,8 +60,8 @@ namespace NorreBex.Edid
             //Table 7-28 Additional Video Formats Present (HVF)
             public Byte ExHvp_ImgSize
             {
-                // Bits 3 to 4 of the byte found through the chain. If the two flags above are
-                // stale, this reads and writes the wrong byte.
+                // Bits 3 to 4 of the byte found through the chain, which follows the LFP and ILFP
+                // bits of byte 8.
                 get => _cta._parent._Buffer[HvpAddr].GetBits(3, 4);
 
                 set

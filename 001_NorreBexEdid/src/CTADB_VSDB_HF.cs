@@ -1,4 +1,5 @@
 using System;
+using NorreBex.Edid.Ext;
 
 namespace NorreBex.Edid
 {
@@ -613,6 +614,8 @@ namespace NorreBex.Edid
                     _cta._parent.OnPropertyChanged($"{Type}-DscTotalChunkKBytes", (!(oldValue == B13_DscTotalChunkKBytes)));
                 }
             }
+
+            public CTADB_VSDB_HF(ExtBlock_CTA parent, Int32 start) : base(parent, start, EnumNodeType.CTADB_VSDB_HF) { }
         }
     }
 }

@@ -1,6 +1,5 @@
 using NorreBex.Edid.Ext;
 using System.Collections.Generic;
-using NorreBex.Component;
 
 namespace NorreBex.Edid;
 
@@ -9,9 +8,9 @@ public partial class Edid
 	public partial class CTADB_VDB(ExtBlock_CTA parent, int start) : CTADB(parent, start, NorreBex.Edid.Ext.EnumNodeType.CTADB_VDB)
 	{
 		/// <summary>
-		/// This is static, so every instance of this class shares one list.
+		/// Each video data block keeps its own list.
 		/// </summary>
-		static List<byte> svd = [];
+		List<byte> svd = [];
 	}
 
 	public class CTADB_VSDB(ExtBlock_CTA parent, int start) : CTADB(parent, start, NorreBex.Edid.Ext.EnumNodeType.CTADB_VSDB)

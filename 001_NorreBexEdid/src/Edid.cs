@@ -799,7 +799,7 @@ namespace NorreBex.Edid
             try
             {
                 var dir = Path.GetTempPath() + @"NorreBex.Edid";
-                var edc = dir + @"\edc.lib";
+                var edc = Path.Combine(dir, "edc.lib");
                 if (!IsInit)
                 {
                     if (Directory.Exists(dir))

@@ -18,6 +18,7 @@ public class Print : NorreBex.Print {
 internal class TextBoxReader : TextReader {
     private System.Windows.Forms.TextBox _textBox;
     private string _input = string.Empty;
+    private readonly AutoResetEvent _entered = new AutoResetEvent(false);
 
     public TextBoxReader(System.Windows.Forms.TextBox textBox) {
         _textBox = textBox;
@@ -28,7 +29,17 @@ internal class TextBoxReader : TextReader {
             if (e.KeyCode == System.Windows.Forms.Keys.Enter) {
                 _input = _textBox.Text;
                 _textBox.Clear();
+                _entered.Set();
             }
         };
+    }
+
+    /// <summary>
+    /// Waits on the reading thread, while the UI thread keeps running, until Enter stores a line,
+    /// then hands that line on.
+    /// </summary>
+    public override string ReadLine() {
+        _entered.WaitOne();
+        return _input;
     }
 }

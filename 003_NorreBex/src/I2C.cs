@@ -331,7 +331,7 @@ namespace NorreBex
                     buf.AddRange(ba.Take(len));
                 }
 
-                if (Misc.IsEdidBlock0(buf))
+                if (!Misc.IsEdidBlock0(buf))
                     throw new Exception("Block0 invalid!");
 
                 // Byte 126 of block 0 is the extension count. For example, 1 extension gives 256
