@@ -62,6 +62,42 @@ namespace NorreBex.Tests
         }
 
         [Fact]
+        public void ValuesAreStoredAtTheirNearestCode()
+        {
+            var bytes = EdidSample.Bytes();
+            EdidSample.Put(bytes, 0x6C, 0x00, 0x00, 0x00, 0xFB, 0x00, 0x01, 0x00, 0x50, 0x54, 0x78);
+            EdidSample.Put(bytes, 0xBA, 0x78, 0x07);
+            EdidSample.FixChecksums(bytes);
+            var edid = new Edid.Edid(bytes);
+            var hdr = Block<Edid.Edid.CTADB_EX_HSMDB>(edid);
+            var whitePoint = ((Edid.Edid.Descriptor_WhitePoint)edid.BaseDescriptors[3]).WhitePointDescriptors[0];
+            var dtd = (Edid.Edid.Descriptor_DetailedTiming)edid.BaseDescriptors[0];
+
+            hdr.MinLum = hdr.MinLum;
+            hdr.MaxLum = hdr.MaxLum;
+            hdr.MaxFrameAvgLum = hdr.MaxFrameAvgLum;
+            edid.Gamma = 2.3;
+            edid.HVUserAR = 1.15;
+            whitePoint.Gamma = 2.3;
+            dtd.PixelClock = 4.35;
+
+            Assert.Equal(new byte[] { 0x78, 0x78, 0x07 }, edid.EdidData.Skip(0xB9).Take(3));
+            Assert.Equal((2.3, 1.15, 2.3, 4.35), (edid.Gamma, edid.HVUserAR, whitePoint.Gamma, dtd.PixelClock));
+        }
+
+        [Fact]
+        public void AClearedStandardTimingReadsAsUnusedBeforeVersion13()
+        {
+            var bytes = EdidSample.Bytes();
+            bytes[0x13] = 0x02;
+            var slot = new Edid.Edid.Descriptor_StandardTiming(new Edid.Edid(bytes), 0x26);
+
+            slot.Used = false;
+
+            Assert.False(slot.Used);
+        }
+
+        [Fact]
         public void SettingADescriptorTypeWritesItsTag()
         {
             var edid = new Edid.Edid(EdidSample.Bytes());
@@ -123,6 +159,8 @@ namespace NorreBex.Tests
             Block<Edid.Edid.CTADB_VSDB_AMD>(edid).Version = 0x02;
 
             Assert.Equal(13, Block<Edid.Edid.CTADB_VSDB_AMD>(edid).Count);
+            Block<Edid.Edid.CTADB_VSDB_AMD>(edid).MaxMaxLum = 672.717;
+            Assert.Equal(672.717, Block<Edid.Edid.CTADB_VSDB_AMD>(edid).MaxMaxLum);
             Assert.Equal(EdidSample.Cta + 27, Block<Edid.Edid.CTADB_VSDB_HDMI>(edid).StartIdx);
             Assert.Equal(68, edid.EdidData[EdidSample.Cta + 2]);
             Assert.Equal(1280, Cta(edid).DetailedTimings.Single().HorizontalActivePixels);

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -35,6 +36,7 @@ namespace NorreBex.Tests
                     NorreBex.Form.Print.WriteLine("an error line");
                     Console.Error.WriteLine("<err>stderr text");
                     NorreBex.Form.Print.WriteLine("plain text");
+                    Application.DoEvents();
                 }
                 finally
                 {
@@ -47,6 +49,39 @@ namespace NorreBex.Tests
                 Assert.Equal(Color.LightPink.ToArgb(), ColourOf(box, "stderr text"));
                 Assert.Equal(Color.White.ToArgb(), ColourOf(box, "plain text"));
             }
+        }
+
+        [Fact]
+        public void AWorkerAndTheUiThreadCanWriteAtTheSameTime()
+        {
+            var (stdout, stderr) = (Console.Out, Console.Error);
+            var text = string.Empty;
+            var ui = new Thread(() =>
+            {
+                using (var box = new RichTextBox())
+                {
+                    box.CreateControl();
+                    NorreBex.Form.Print.SetOutput(box);
+                    new Thread(() => NorreBex.Form.Print.WriteLine("worker line")) { IsBackground = true }.Start();
+                    Thread.Sleep(300);
+                    NorreBex.Form.Print.WriteLine("ui line");
+                    while (!box.Text.Contains("worker line") || !box.Text.Contains("ui line"))
+                        Application.DoEvents();
+                    text = box.Text;
+                }
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            try
+            {
+                Assert.True(ui.Join(5000));
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+                Console.SetError(stderr);
+            }
+            Assert.Equal("worker line\nui line\n", text);
         }
 
         [Fact]

@@ -94,14 +94,13 @@ namespace NorreBex.Edid {
                 get => Math.Round(50 * Math.Pow(2, _cta._parent._Buffer[_start + 4] / 32.0), 3);
                 set {
                     byte oldV = _cta._parent._Buffer[_start + 4];
-                    // The inverse formula is truncated by the cast, not rounded, so a round trip
-                    // can land one code lower: 400 maps back to 96, but values between codes fall
-                    // to the lower code.
-                    _cta._parent._Buffer[_start + 4] = (byte)(32 * Math.Log(value / 50.0, 2));
+                    // The inverse formula is rounded to the nearest code, so 400 maps back to 96
+                    // and values between codes go to the closer one.
+                    _cta._parent._Buffer[_start + 4] = (byte)Math.Round(32 * Math.Log(value / 50.0, 2));
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-MaxLuminance", true);
                     // Change is detected on the raw byte rather than the double, so two values
-                    // that truncate to the same code count as unchanged.
+                    // that round to the same code count as unchanged.
                     _cta._parent.OnPropertyChanged($"{Type}-MaxLuminance", oldV != _cta._parent._Buffer[_start + 4]);
                 }
             }
@@ -113,7 +112,7 @@ namespace NorreBex.Edid {
                 get => Math.Round(50 * Math.Pow(2, _cta._parent._Buffer[_start + 5] / 32.0), 3);
                 set {
                     byte oldV = _cta._parent._Buffer[_start + 5];
-                    _cta._parent._Buffer[_start + 5] = (byte)(32 * Math.Log(value / 50.0, 2));
+                    _cta._parent._Buffer[_start + 5] = (byte)Math.Round(32 * Math.Log(value / 50.0, 2));
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-MaxFrameAverageLuminance", true);
                     _cta._parent.OnPropertyChanged($"{Type}-MaxFrameAverageLuminance", oldV != _cta._parent._Buffer[_start + 5]);
@@ -132,7 +131,7 @@ namespace NorreBex.Edid {
                     byte oldV = _cta._parent._Buffer[_start + 6];
                     // Example: 4 with MaxLum 400 gives 255 × sqrt(1) = 255; MaxLum must be set
                     // first, because this code is relative to it.
-                    _cta._parent._Buffer[_start + 6] = (byte)(255 * Math.Sqrt((value * 100) / MaxLum));
+                    _cta._parent._Buffer[_start + 6] = (byte)Math.Round(255 * Math.Sqrt((value * 100) / MaxLum));
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-MinLuminance", true);
                     _cta._parent.OnPropertyChanged($"{Type}-MinLuminance", oldV != _cta._parent._Buffer[_start + 6]);

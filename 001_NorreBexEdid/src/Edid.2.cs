@@ -211,9 +211,9 @@ namespace NorreBex.Edid
                 get { return (Convert.ToInt32(_parent._Buffer[_start + 1]) << 8 | _parent._Buffer[_start]) / 100.0; }
                 set
                 {
-                    // The cast truncates rather than rounds, so 148.499 MHz is stored as 14849
-                    // (148.49 MHz).
-                    var v = (int)(value * 100.0);
+                    // Rounded to the nearest 10 kHz, so 148.499 MHz is stored as 14850
+                    // (148.50 MHz).
+                    var v = (int)Math.Round(value * 100.0);
                     // Clamps to the 16-bit field. Anything above 655.35 MHz is stored as 655.35,
                     // and zero or negative input becomes 0.01 MHz, so the stored clock is never 0.
                     if (v > 0xFFFF) v = 0xFFFF;

@@ -151,7 +151,10 @@ namespace NorreBex.Edid
                         }
                     }
                     else
-                        _parent._Buffer[_start + 0] = _parent._Buffer[_start + 1] = (byte)((_parent.VersionMajor == 1 && _parent.VersionMinor < 3) ? 0x00 : 0x01);
+                    {
+                        _parent._Buffer[_start + 0] = 0x01;
+                        _parent._Buffer[_start + 1] = (byte)((_parent.VersionMajor == 1 && _parent.VersionMinor < 3) ? 0x00 : 0x01);
+                    }
                     _parent.UpdateCHK();
                     OnPropertyChanged(nameof(Used));
                     OnPropertyChanged(nameof(XResolution));
@@ -303,10 +306,10 @@ namespace NorreBex.Edid
                     {
                         if (value.X < 0 || value.X > 1 || value.Y < 0 || value.Y > 1)
                             throw new ArgumentException("CoordinatesW must be between 0 and 1");
-                        // Truncation loses the exact value, and 1.0 gives 1024, which does not fit
-                        // in 10 bits; after masking it stores as 0.
-                        var xint = (int)(value.X * 1024);
-                        var yint = (int)(value.Y * 1024);
+                        // Each coordinate is rounded to the nearest code, and 1.0 stores as the
+                        // largest 10-bit code, 1023.
+                        var xint = Math.Min((int)Math.Round(value.X * 1024), 1023);
+                        var yint = Math.Min((int)Math.Round(value.Y * 1024), 1023);
 
                         // The top nibble of byte 1 is kept and only the four coordinate low bits
                         // are replaced.
@@ -323,10 +326,10 @@ namespace NorreBex.Edid
                     set
                     {
                         // The stored byte is gamma*100 - 100, so the range is 1.00 to 3.54 (byte 0
-                        // to 254). Example: 2.2 stores 120. The cast truncates, so 2.205 also
-                        // stores 120.
+                        // to 254). Example: 2.2 stores 120. The value is rounded to the nearest
+                        // code, so 2.204 also stores 120.
                         if (1.00 <= value && value <= 3.54)
-                            _parent._Buffer[_start + 4] = (byte)((value * 100d) - 100);
+                            _parent._Buffer[_start + 4] = (byte)Math.Round((value * 100d) - 100);
                         else
                             throw new ArgumentException("Gamma must be between 1.0~3.54");
                         _parent.UpdateCHK();

@@ -376,10 +376,10 @@ public partial class Edid
 			set
 			{
 				double from = this.MaxMaxLum;
-				// The inverse of the getter, truncated toward zero, so reading the value back can
-				// give a slightly lower number. Inputs below 50 or above about 12800 fall outside
-				// 0–255 before the byte cast.
-				_cta._parent._Buffer[_start + 0x0A] = (byte)(32d * System.Math.Log(value / 50d, 2d));
+				// The inverse of the getter, rounded to the nearest code, so the value read back is
+				// stored unchanged. Inputs below 50 or above about 12800 fall outside 0–255 before
+				// the byte cast.
+				_cta._parent._Buffer[_start + 0x0A] = (byte)System.Math.Round(32d * System.Math.Log(value / 50d, 2d));
 
 				_cta._parent.UpdateCHK();
 
@@ -398,8 +398,8 @@ public partial class Edid
 			{
 				double from = this.MinMaxLum;
 				// The encoding depends on the current MaxMaxLum, so set MaxMaxLum first. The sqrt
-				// result is truncated.
-				_cta._parent._Buffer[_start + 0x0B] = (byte)(255d * System.Math.Sqrt(value * 100d / MaxMaxLum));
+				// result is rounded to the nearest code.
+				_cta._parent._Buffer[_start + 0x0B] = (byte)System.Math.Round(255d * System.Math.Sqrt(value * 100d / MaxMaxLum));
 
 				_cta._parent.UpdateCHK();
 
@@ -415,7 +415,7 @@ public partial class Edid
 			set
 			{
 				double from = this.MaxMinLum;
-				_cta._parent._Buffer[_start + 0x0C] = (byte)(32d * System.Math.Log(value / 50d, 2d));
+				_cta._parent._Buffer[_start + 0x0C] = (byte)System.Math.Round(32d * System.Math.Log(value / 50d, 2d));
 
 				_cta._parent.UpdateCHK();
 
@@ -432,7 +432,7 @@ public partial class Edid
 			set
 			{
 				double from = this.MinMinLum;
-				_cta._parent._Buffer[_start + 0x0D] = (byte)(255d * System.Math.Sqrt(value * 100d / MaxMinLum));
+				_cta._parent._Buffer[_start + 0x0D] = (byte)System.Math.Round(255d * System.Math.Sqrt(value * 100d / MaxMinLum));
 
 				_cta._parent.UpdateCHK();
 

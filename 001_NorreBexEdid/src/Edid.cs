@@ -111,11 +111,11 @@ namespace NorreBex.Edid
                 if (0.28 <= value && value <= 0.99)
                 {
                     HScreenSize = 0;
-                    VScreenSize = (byte)Math.Min(100.0 / value - 99, 0xFF);
+                    VScreenSize = (byte)Math.Min(Math.Round(100.0 / value - 99), 0xFF);
                 }
                 else if (1.00 <= value && value <= 3.54)
                 {
-                    HScreenSize = (byte)(100.0 * value - 99);
+                    HScreenSize = (byte)Math.Round(100.0 * value - 99);
                     VScreenSize = 0;
                 }
                 else
@@ -134,7 +134,7 @@ namespace NorreBex.Edid
                 var tmp = Gamma;
                 if (1.00 <= value && value <= 3.55)
                 {
-                    _Buffer[0x17] = (byte)(value * 100 - 100);
+                    _Buffer[0x17] = (byte)Math.Round(value * 100 - 100);
                 }
                 else
                 {
@@ -814,7 +814,7 @@ namespace NorreBex.Edid
                     var test = dir + "edc.test";
                     var withHex = (EnumDecoderType.AllWithHex == @enum || EnumDecoderType.OnlyCheckWithHex == @enum || EnumDecoderType.NoCheckWithHex == @enum);
                     File.WriteAllBytes(test, edid);
-                    var ret = EXE.RunExe(edc, @" -c -C -n " + (withHex ? "" : @"-s") + @" -p " + test, true);
+                    var ret = EXE.RunExe(edc, @" -c -C -n " + (withHex ? "" : @"-s") + " -p \"" + test + "\"", true);
                     File.Delete(test);
                     var result = String.Join(Environment.NewLine, ret);
 

@@ -53,9 +53,10 @@ internal class TextBoxWriter : TextWriter {
             logColor = Color.Gold;
         } 
 
-        // Writes may come from any thread, so the append runs on the box's UI thread. Moving the
-        // caret to the end first makes the colour apply only to the new text.
-        _textBox.Invoke((Action)(() => {
+        // Writes may come from any thread, so the append is queued to the box's UI thread without
+        // waiting, as a writer holds the console's lock. Moving the caret to the end first makes
+        // the colour apply only to the new text.
+        _textBox.BeginInvoke((Action)(() => {
              _textBox.SelectionStart = _textBox.Text.Length;
             _textBox.SelectionColor = logColor;
                 _textBox.AppendText(value);
