@@ -206,8 +206,6 @@ namespace NorreBex
                 if (!IsConnected())
                     throw new Exception("Is Not Connected Device!");
 
-                byte[] buf = new byte[1];
-                IntPtr len = new IntPtr(buf.Length);
                 if (!I2CDevApi.i2c_driver_set_speed(handle, speed))
                     throw new Exception($"i2c_driver_scan_bus failed");
             }
@@ -229,8 +227,6 @@ namespace NorreBex
                 if (!IsConnected())
                     throw new Exception("Is Not Connected Device!");
 
-                byte[] buf = new byte[1];
-                IntPtr len = new IntPtr(buf.Length);
                 if (!I2CDevApi.i2c_driver_get_speed(handle, out speed))
                     throw new Exception($"i2c_driver_scan_bus failed");
             }

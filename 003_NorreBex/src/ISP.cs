@@ -67,10 +67,7 @@ namespace NorreBex
             {
                 byte[] temp = new byte[10];
 
-                int a = 0x6E;
-                int b = 4, s;
-
-                if (!I2C.Read((byte)a, ref temp, b) || (false == IsDdcciData(temp)))
+                if (!I2C.Read(0x6E, ref temp, 4) || (false == IsDdcciData(temp)))
                     return null;
 
                 // Builds the version as hex text of the payload bytes; for example, bytes
@@ -85,9 +82,7 @@ namespace NorreBex
                 byte[] tempData = new byte[] { 0x04, 0x78, 0xF0, 0xE0, 0xAA, 0xA8 };
                 // These literal frames already end in their CalcDdcciChk checksum, for example
                 // 0x6E^04^78^F0^E0^AA = 0xA8. Changing any byte means recomputing the last one.
-                a = 0x6E;
-                s = tempData.Length;
-                Misc.ASSERT(I2C.Write((byte)a, tempData, s), "", "Disable WDT");
+                Misc.ASSERT(I2C.Write(0x6E, tempData, tempData.Length), "", "Disable WDT");
 
                 if (ver.Contains("300") || ver.Contains("500"))
                 {
@@ -95,23 +90,17 @@ namespace NorreBex
                     Delay();
                     // 0x0004 78 F0 E2 AA AA
                     tempData = new byte[] { 0x04, 0x78, 0xF0, 0xE2, 0xAA, 0xAA };
-                    a = 0x6E;
-                    s = tempData.Length;
-                    Misc.ASSERT(I2C.Write((byte)a, tempData, s), "", "Disable WDT3");
+                    Misc.ASSERT(I2C.Write(0x6E, tempData, tempData.Length), "", "Disable WDT3");
                 }
 
                 Delay();
                 // 0x0003 87 F0 49 53
                 tempData = new byte[] { 0x03, 0x87, 0xF0, 0x49, 0x53 };
-                a = 0x6E;
-                s = tempData.Length;
-                Misc.ASSERT(I2C.Write((byte)a, tempData, s), "", "");
+                Misc.ASSERT(I2C.Write(0x6E, tempData, tempData.Length), "", "");
 
                 Delay();
                 // 0x0003 F0 XX CS
-                a = 0x6E;
-                b = 3;
-                Misc.ASSERT(I2C.Read((byte)a, ref temp, b), "", "Read DDC Channel");
+                Misc.ASSERT(I2C.Read(0x6E, ref temp, 3), "", "Read DDC Channel");
 
                 // Only the low three bits are kept, so the channel is 0–7. With the 3-byte read,
                 // bytes 3–9 of temp still hold the earlier reply.
@@ -122,9 +111,7 @@ namespace NorreBex
 
                 Delay();
                 // 0x0004 78 F0 55 CH CS
-                a = 0x6E;
-                s = tempData.Length;
-                Misc.ASSERT(I2C.Write((byte)a, tempData, s), "", "Set DDC Channel");
+                Misc.ASSERT(I2C.Write(0x6E, tempData, tempData.Length), "", "Set DDC Channel");
 
                 return $"{ver} CH={ch}";
             }
@@ -198,10 +185,10 @@ namespace NorreBex
                     }
                 }
             }
-            catch (Exception s)
+            catch (Exception ex)
             { 
                 ScalerIspOff();
-                Print.WriteLine(s.Message);
+                Print.WriteLine(ex.Message);
             }
 
             I2C.SetSpeed(speed);
@@ -251,21 +238,16 @@ namespace NorreBex
                     byte PageNew = (byte)((0xFF) & (Reg >> 8));
                     byte Addr = (byte)(0xFF & Reg);
                     byte[] tempData;
-                    int a, s;
 
                     if (Page != PageNew)
                     {
-                        a = 0x58 << 1;
                         tempData = new byte[] { 0xFF, PageNew };
-                        s = tempData.Length;
-                        Misc.ASSERT(I2C.Write((byte)a, tempData, s), "", "Switch Page");
+                        Misc.ASSERT(I2C.Write(0x58 << 1, tempData, tempData.Length), "", "Switch Page");
                         Page = PageNew;
                     }
 
                     tempData = new byte[] { Addr, (byte)value };
-                    a = 0x58 << 1;
-                    s = tempData.Length;
-                    Misc.ASSERT(I2C.Write((byte)a, tempData, s), "", "Write Value");
+                    Misc.ASSERT(I2C.Write(0x58 << 1, tempData, tempData.Length), "", "Write Value");
 
                     return true;
                 }
@@ -291,26 +273,18 @@ namespace NorreBex
                 {
                     byte PageNew = (byte)((0xFF) & (Reg >> 8));
                     byte Addr = (byte)(0xFF & Reg);
-                    int a;
 
                     if (Page != PageNew)
                     {
-                        a = 0x58 << 1;
                         var tempData = new byte[] { 0xFF, PageNew };
-                        int s = tempData.Length;
-                        Misc.ASSERT(I2C.Write((byte)a, tempData, s), "", "Switch Page");
+                        Misc.ASSERT(I2C.Write(0x58 << 1, tempData, tempData.Length), "", "Switch Page");
                         Page = PageNew;
                     }
 
-                    a = 0x58 << 1;
-                    var temp1 = new byte[] { Addr };
-                    int s1 = temp1.Length;
-                    Misc.ASSERT(I2C.Write((byte)a, temp1, s1), "", "Set Addr");
+                    Misc.ASSERT(I2C.Write(0x58 << 1, new byte[] { Addr }), "", "Set Addr");
 
-                    a = 0x58 << 1;
                     var temp = new byte[1];
-                    int s2 = 1;
-                    Misc.ASSERT(I2C.Read((byte)a, ref temp, s2), "", "Read Value");
+                    Misc.ASSERT(I2C.Read(0x58 << 1, ref temp, temp.Length), "", "Read Value");
 
                     value = temp[0];
                     return true;
