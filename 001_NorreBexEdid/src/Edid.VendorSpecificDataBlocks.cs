@@ -5,7 +5,7 @@ namespace NorreBex.Edid;
 
 public partial class Edid
 {
-	public partial class CTADB_VDB(ExtBlock_CTA parent, int start) : CTADB(parent, start, NorreBex.Edid.Ext.EnumNodeType.CTADB_VDB)
+	public partial class CTADB_VDB(ExtBlock_CTA parent, int start) : CTADB(parent, start, EnumNodeType.CTADB_VDB)
 	{
 		/// <summary>
 		/// Each video data block keeps its own list.
@@ -13,7 +13,7 @@ public partial class Edid
 		List<byte> svd = [];
 	}
 
-	public class CTADB_VSDB(ExtBlock_CTA parent, int start) : CTADB(parent, start, NorreBex.Edid.Ext.EnumNodeType.CTADB_VSDB)
+	public class CTADB_VSDB(ExtBlock_CTA parent, int start) : CTADB(parent, start, EnumNodeType.CTADB_VSDB)
 	{
 		public byte OUI_L
 		{
@@ -65,7 +65,7 @@ public partial class Edid
 		}
 	}
 
-	public class CTADB_VSDB_AMD(ExtBlock_CTA parent, int start) : CTADB(parent, start, NorreBex.Edid.Ext.EnumNodeType.CTADB_VSDB_AMD)
+	public class CTADB_VSDB_AMD(ExtBlock_CTA parent, int start) : CTADB(parent, start, EnumNodeType.CTADB_VSDB_AMD)
 	{
 		public byte OUI_L
 		{

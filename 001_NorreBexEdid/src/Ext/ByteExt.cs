@@ -49,9 +49,9 @@ namespace NorreBex.Edid.Ext
 
             // Builds a mask of bitEnd-bitStart+1 low ones. For bits 2..4 this is 0xFF >> 5 = 0x07,
             // shifted to 0x1C. Bits of value above that width are dropped.
-            byte till = (byte)(0xFF >> (7 - bitEnd + bitStart));
+            byte mask = (byte)(0xFF >> (7 - bitEnd + bitStart));
 
-            b = (byte)((b & ~(till << bitStart)) | ((value & till) << bitStart));
+            b = (byte)((b & ~(mask << bitStart)) | ((value & mask) << bitStart));
         }
 
         public static byte GetBits(this byte b, int bitStart, int bitEnd)
