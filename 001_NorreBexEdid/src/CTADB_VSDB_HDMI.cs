@@ -24,7 +24,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-IVLData");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-IVLData", (!(oldValue == Ex11_IVLData)));
+                    _cta._parent.OnPropertyChanged($"{Type}-IVLData", oldValue != Ex11_IVLData);
                 }
             }
             public Byte Ex12_IALData
@@ -38,7 +38,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-IALData");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-IALData", (!(oldValue == Ex12_IALData)));
+                    _cta._parent.OnPropertyChanged($"{Type}-IALData", oldValue != Ex12_IALData);
                 }
             }
 
@@ -46,7 +46,7 @@ namespace NorreBex.Edid
             /// Every field is addressed relative to _start, the index of this block's header byte
             /// in the parent buffer.
             /// </summary>
-            public CTADB_VSDB_HDMI(ExtBlock_CTA parent, Int32 start) : base(parent, start, Ext.EnumNodeType.CTADB_VSDB_HDMI) { }
+            public CTADB_VSDB_HDMI(ExtBlock_CTA parent, Int32 start) : base(parent, start, EnumNodeType.CTADB_VSDB_HDMI) { }
 
             /// <summary>
             /// The optional fields form a chain of offsets. Each present latency pair adds two
@@ -71,7 +71,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-ImgSize");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-ImgSize", (!(oldValue == ExHvp_ImgSize)));
+                    _cta._parent.OnPropertyChanged($"{Type}-ImgSize", oldValue != ExHvp_ImgSize);
                 }
             }
             public Byte ExHvp_3DMP
@@ -85,7 +85,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-3D Multi Present");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-3D Multi Present", (!(oldValue == ExHvp_3DMP)));
+                    _cta._parent.OnPropertyChanged($"{Type}-3D Multi Present", oldValue != ExHvp_3DMP);
                 }
             }
             public Boolean ExHvp_3DP
@@ -99,7 +99,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-3D Present");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-3D Present", (!(oldValue == ExHvp_3DP)));
+                    _cta._parent.OnPropertyChanged($"{Type}-3D Present", oldValue != ExHvp_3DP);
                 }
             }
             public Byte ExHvp_3D_LEN
@@ -113,7 +113,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-3D Length");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-3D Length", (!(oldValue == ExHvp_3D_LEN)));
+                    _cta._parent.OnPropertyChanged($"{Type}-3D Length", oldValue != ExHvp_3D_LEN);
                 }
             }
             /// <summary>
@@ -157,10 +157,10 @@ namespace NorreBex.Edid
                         // address have changed.
                         _cta._parent.UpdateNode();
 
-                        _cta._parent.OnPropertyChanged($"UpdateNode_{Type}", (!(oldValue == Count)));
+                        _cta._parent.OnPropertyChanged($"UpdateNode_{Type}", oldValue != Count);
                     }
 
-                    _cta._parent.OnPropertyChanged($"{Type}-HDMI_VIC_LEN", (!(oldValue == Count)));
+                    _cta._parent.OnPropertyChanged($"{Type}-HDMI_VIC_LEN", oldValue != Count);
                 }
             }
             private Int32 HvpHdmiVicAddr => HvpAddr + 2;
@@ -182,7 +182,7 @@ namespace NorreBex.Edid
                 if (index < 0 || index >= ExHvp_HDMI_VIC_LEN) return -1;
 
                 // Stored codes 1 to 4 map to 0 to 3. Any other byte, including 0, reads as -1.
-                switch (_cta._parent._Buffer[HvpAddr + 2 + index])
+                switch (_cta._parent._Buffer[HvpHdmiVicAddr + index])
                 {
                     case 1: return 0;
                     case 2: return 1;
@@ -201,11 +201,11 @@ namespace NorreBex.Edid
                 // anything else is stored as 0, which reads back as -1.
                 value = (0 <= value && value < 4) ? value + 1 : 0;
                 var oldValue = HvpGetHdmiVic(index);
-                _cta._parent._Buffer[HvpAddr + 2 + index] = (Byte)value;
+                _cta._parent._Buffer[HvpHdmiVicAddr + index] = (Byte)value;
                 _cta._parent.UpdateCHK();
                 OnPropertyChanged($"{Type}-HDMI_VIC");
 
-                _cta._parent.OnPropertyChanged($"{Type}-HDMI_VIC", (!(oldValue == HvpGetHdmiVic(index))));
+                _cta._parent.OnPropertyChanged($"{Type}-HDMI_VIC", oldValue != HvpGetHdmiVic(index));
             }
         }
     }

@@ -23,7 +23,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-OUI_L");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-OUI_L", (!(oldValue == OUI_L)));
+                    _cta._parent.OnPropertyChanged($"{Type}-OUI_L", oldValue != OUI_L);
                 }
             }
             public Byte OUI_M
@@ -37,7 +37,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-OUI_M");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-OUI_M", (!(oldValue == OUI_M)));
+                    _cta._parent.OnPropertyChanged($"{Type}-OUI_M", oldValue != OUI_M);
                 }
             }
             public Byte OUI_H
@@ -51,7 +51,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-OUI_H");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-OUI_H", (!(oldValue == OUI_H)));
+                    _cta._parent.OnPropertyChanged($"{Type}-OUI_H", oldValue != OUI_H);
                 }
             }
 
@@ -66,7 +66,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-Version");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-Version", (!(oldValue == Version)));
+                    _cta._parent.OnPropertyChanged($"{Type}-Version", oldValue != Version);
                 }
             }
             /// <summary>
@@ -90,7 +90,7 @@ namespace NorreBex.Edid
                     // can be false after truncation.
                     OnPropertyChanged($"{Type}-MaxTMDSClock");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-MaxTMDSClock", (!(oldValue == MaxTMDSClock)));
+                    _cta._parent.OnPropertyChanged($"{Type}-MaxTMDSClock", oldValue != MaxTMDSClock);
                 }
             }
 
@@ -106,7 +106,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-B6_3dOsdDisparity");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-B6_3dOsdDisparity", (!(oldValue == B6_3dOsdDisparity)));
+                    _cta._parent.OnPropertyChanged($"{Type}-B6_3dOsdDisparity", oldValue != B6_3dOsdDisparity);
                 }
             }
             public Boolean B6_3dDualView
@@ -120,7 +120,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-B6_3dDualView");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-B6_3dDualView", (!(oldValue == B6_3dDualView)));
+                    _cta._parent.OnPropertyChanged($"{Type}-B6_3dDualView", oldValue != B6_3dDualView);
                 }
             }
             public Boolean B6_3dIndependentView
@@ -134,7 +134,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-B6_3dIndependentView");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-B6_3dIndependentView", (!(oldValue == B6_3dIndependentView)));
+                    _cta._parent.OnPropertyChanged($"{Type}-B6_3dIndependentView", oldValue != B6_3dIndependentView);
                 }
             }
             public Boolean B6_LTE340Scramble
@@ -148,7 +148,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-B6_LTE340Scramble");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-B6_LTE340Scramble", (!(oldValue == B6_LTE340Scramble)));
+                    _cta._parent.OnPropertyChanged($"{Type}-B6_LTE340Scramble", oldValue != B6_LTE340Scramble);
                 }
             }
             public Boolean B6_CCBPCI
@@ -162,7 +162,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-B6_CCBPCI");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-B6_CCBPCI", (!(oldValue == B6_CCBPCI)));
+                    _cta._parent.OnPropertyChanged($"{Type}-B6_CCBPCI", oldValue != B6_CCBPCI);
                 }
             }
             public Boolean B6_CableStatus
@@ -176,7 +176,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-B6_CableStatus");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-B6_CableStatus", (!(oldValue == B6_CableStatus)));
+                    _cta._parent.OnPropertyChanged($"{Type}-B6_CableStatus", oldValue != B6_CableStatus);
                 }
             }
             public Boolean B6_RRCapable
@@ -190,7 +190,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-B6_RRCapable");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-B6_RRCapable", (!(oldValue == B6_RRCapable)));
+                    _cta._parent.OnPropertyChanged($"{Type}-B6_RRCapable", oldValue != B6_RRCapable);
                 }
             }
             public Boolean B6_ScdcPresent
@@ -204,7 +204,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-B6_ScdcPresent");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-B6_ScdcPresent", (!(oldValue == B6_ScdcPresent)));
+                    _cta._parent.OnPropertyChanged($"{Type}-B6_ScdcPresent", oldValue != B6_ScdcPresent);
                 }
             }
 
@@ -220,7 +220,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-DC30_420");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-DC30_420", (!(oldValue == B7_DC30_420)));
+                    _cta._parent.OnPropertyChanged($"{Type}-DC30_420", oldValue != B7_DC30_420);
                 }
             }
             public Boolean B7_DC36_420
@@ -234,7 +234,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-DC36_420");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-DC36_420", (!(oldValue == B7_DC36_420)));
+                    _cta._parent.OnPropertyChanged($"{Type}-DC36_420", oldValue != B7_DC36_420);
                 }
             }
             public Boolean B7_DC48_420
@@ -248,7 +248,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-DC48_420");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-DC48_420", (!(oldValue == B7_DC48_420)));
+                    _cta._parent.OnPropertyChanged($"{Type}-DC48_420", oldValue != B7_DC48_420);
                 }
             }
             public Boolean B7_UHD_VIC
@@ -262,7 +262,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-UHD_VIC");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-UHD_VIC", (!(oldValue == B7_UHD_VIC)));
+                    _cta._parent.OnPropertyChanged($"{Type}-UHD_VIC", oldValue != B7_UHD_VIC);
                 }
             }
             /// <summary>
@@ -280,7 +280,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-MaxFRLRate");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-MaxFRLRate", (!(oldValue == B7_MaxFRLRate)));
+                    _cta._parent.OnPropertyChanged($"{Type}-MaxFRLRate", oldValue != B7_MaxFRLRate);
                 }
             }
 
@@ -296,7 +296,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-FAPA");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-FAPA", (!(oldValue == B8_FAPA)));
+                    _cta._parent.OnPropertyChanged($"{Type}-FAPA", oldValue != B8_FAPA);
                 }
             }
             public Boolean B8_ALLM
@@ -310,7 +310,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-ALLM");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-ALLM", (!(oldValue == B8_ALLM)));
+                    _cta._parent.OnPropertyChanged($"{Type}-ALLM", oldValue != B8_ALLM);
                 }
             }
             public Boolean B8_FVA
@@ -324,7 +324,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-FVA");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-FVA", (!(oldValue == B8_FVA)));
+                    _cta._parent.OnPropertyChanged($"{Type}-FVA", oldValue != B8_FVA);
                 }
             }
             public Boolean B8_CNMVRR
@@ -338,7 +338,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-CNMVRR");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-CNMVRR", (!(oldValue == B8_CNMVRR)));
+                    _cta._parent.OnPropertyChanged($"{Type}-CNMVRR", oldValue != B8_CNMVRR);
                 }
             }
             public Boolean B8_CinemaVRR
@@ -352,7 +352,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-CinemaVRR");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-CinemaVRR", (!(oldValue == B8_CinemaVRR)));
+                    _cta._parent.OnPropertyChanged($"{Type}-CinemaVRR", oldValue != B8_CinemaVRR);
                 }
             }
             public Boolean B8_MDelta
@@ -366,7 +366,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-MDelta");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-MDelta", (!(oldValue == B8_MDelta)));
+                    _cta._parent.OnPropertyChanged($"{Type}-MDelta", oldValue != B8_MDelta);
                 }
             }
             public Boolean B8_QMS
@@ -380,7 +380,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-QMS");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-QMS", (!(oldValue == B8_QMS)));
+                    _cta._parent.OnPropertyChanged($"{Type}-QMS", oldValue != B8_QMS);
                 }
             }
             public Boolean B8_FAPAEnd
@@ -396,7 +396,7 @@ namespace NorreBex.Edid
                     // Listeners must match this string exactly.
                     OnPropertyChanged($"{Type}-FPFAEnd");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-FPFAEnd", (!(oldValue == B8_FAPAEnd)));
+                    _cta._parent.OnPropertyChanged($"{Type}-FPFAEnd", oldValue != B8_FAPAEnd);
                 }
             }
 
@@ -414,7 +414,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-VRRMin");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-VRRMin", (!(oldValue == B9_VRRMin)));
+                    _cta._parent.OnPropertyChanged($"{Type}-VRRMin", oldValue != B9_VRRMin);
                 }
             }
             /// <summary>
@@ -445,7 +445,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-VRRMax");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-VRRMax", (!(oldValue == B10_VRRMax)));
+                    _cta._parent.OnPropertyChanged($"{Type}-VRRMax", oldValue != B10_VRRMax);
                 }
             }
 
@@ -461,7 +461,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-Dsc10bpc");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-Dsc10bpc", (!(oldValue == B11_Dsc10bpc)));
+                    _cta._parent.OnPropertyChanged($"{Type}-Dsc10bpc", oldValue != B11_Dsc10bpc);
                 }
             }
             public Boolean B11_Dsc12bpc
@@ -475,7 +475,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-Dsc12bpc");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-Dsc12bpc", (!(oldValue == B11_Dsc12bpc)));
+                    _cta._parent.OnPropertyChanged($"{Type}-Dsc12bpc", oldValue != B11_Dsc12bpc);
                 }
             }
             public Boolean B11_Dsc16bpc
@@ -489,7 +489,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-Dsc16bpc");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-Dsc16bpc", (!(oldValue == B11_Dsc16bpc)));
+                    _cta._parent.OnPropertyChanged($"{Type}-Dsc16bpc", oldValue != B11_Dsc16bpc);
                 }
             }
             public Boolean B11_DscAllBpp
@@ -503,7 +503,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-DscAllBpp");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-DscAllBpp", (!(oldValue == B11_DscAllBpp)));
+                    _cta._parent.OnPropertyChanged($"{Type}-DscAllBpp", oldValue != B11_DscAllBpp);
                 }
             }
             public Boolean B11_QMSTFRmin
@@ -517,7 +517,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-QMSTFRmin");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-QMSTFRmin", (!(oldValue == B11_QMSTFRmin)));
+                    _cta._parent.OnPropertyChanged($"{Type}-QMSTFRmin", oldValue != B11_QMSTFRmin);
                 }
             }
             public Boolean B11_QMSTFRmax
@@ -531,7 +531,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-QMSTFRmax");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-QMSTFRmax", (!(oldValue == B11_QMSTFRmax)));
+                    _cta._parent.OnPropertyChanged($"{Type}-QMSTFRmax", oldValue != B11_QMSTFRmax);
                 }
             }
             public Boolean B11_DscNative420
@@ -545,7 +545,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-DscNative420");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-DscNative420", (!(oldValue == B11_DscNative420)));
+                    _cta._parent.OnPropertyChanged($"{Type}-DscNative420", oldValue != B11_DscNative420);
                 }
             }
             public Boolean B11_Dsc1p2
@@ -559,7 +559,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-Dsc1p2");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-Dsc1p2", (!(oldValue == B11_Dsc1p2)));
+                    _cta._parent.OnPropertyChanged($"{Type}-Dsc1p2", oldValue != B11_Dsc1p2);
                 }
             }
 
@@ -575,7 +575,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-DscMaxSlices");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-DscMaxSlices", (!(oldValue == B12_DscMaxSlices)));
+                    _cta._parent.OnPropertyChanged($"{Type}-DscMaxSlices", oldValue != B12_DscMaxSlices);
                 }
             }
             /// <summary>
@@ -593,7 +593,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-DscMaxFRLRate");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-DscMaxFRLRate", (!(oldValue == B12_DscMaxFRLRate)));
+                    _cta._parent.OnPropertyChanged($"{Type}-DscMaxFRLRate", oldValue != B12_DscMaxFRLRate);
                 }
             }
 
@@ -611,7 +611,7 @@ namespace NorreBex.Edid
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-DscTotalChunkKBytes");
 
-                    _cta._parent.OnPropertyChanged($"{Type}-DscTotalChunkKBytes", (!(oldValue == B13_DscTotalChunkKBytes)));
+                    _cta._parent.OnPropertyChanged($"{Type}-DscTotalChunkKBytes", oldValue != B13_DscTotalChunkKBytes);
                 }
             }
 
