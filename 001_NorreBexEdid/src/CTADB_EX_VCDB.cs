@@ -84,7 +84,7 @@ namespace NorreBex.Edid {
                 // CE uses the lowest pair, bits 0-1.
                 get => (EnumOUScanType)_cta._parent._Buffer[_start + 2].GetBits(0, 1);
                 set {
-                    EnumOUScanType oldV = ((EnumOUScanType)CE);
+                    EnumOUScanType oldV = CE;
                     _cta._parent._Buffer[_start + 2].SetBits(0, 1, (byte)value);
                     _cta._parent.UpdateCHK();
                     OnPropertyChanged($"{Type}-CE", true);

@@ -208,7 +208,7 @@ namespace NorreBex.Edid
             {
                 // A little-endian 16-bit count in 10 kHz units. For example, bytes 0x02 then 0x3A
                 // give 0x3A02 = 14850, which reads as 148.50 MHz.
-                get { return (Convert.ToInt32(_parent._Buffer[_start + 1]) << 8 | _parent._Buffer[_start]) / 100.0; }
+                get { return (_parent._Buffer[_start + 1] << 8 | _parent._Buffer[_start]) / 100.0; }
                 set
                 {
                     // Rounded to the nearest 10 kHz, so 148.499 MHz is stored as 14850
